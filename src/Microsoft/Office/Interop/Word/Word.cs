@@ -52,4 +52,35 @@ namespace Microsoft.Office.Interop.Word {
 		[DispId(446), MethodImpl(MethodImplOptions.InternalCall)]
 		void PrintOut([In][Optional][MarshalAs(UnmanagedType.Struct)] ref object Background, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object Append, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object Range, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object OutputFileName, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object From, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object To, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object Item, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object Copies, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object Pages, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object PageType, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object PrintToFile, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object Collate, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object ActivePrinterMacGX, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object ManualDuplexPrint, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object PrintZoomColumn, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object PrintZoomRow, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object PrintZoomPaperWidth, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object PrintZoomPaperHeight);
 	}
+	/// <summary>
+	/// The document as Documents hands it out; its members are those of _Document, whose GUID it shares.
+	/// </summary>
+	[TypeIdentifier, Guid("0002096B-0000-0000-C000-000000000046"), ComImport]
+	public interface Document : _Document {
+	}
+	/// <summary>
+	/// Only the application members this program calls are declared.
+	/// </summary>
+	[TypeIdentifier, Guid("00020970-0000-0000-C000-000000000046"), ComImport]
+	public interface _Application {
+		[DispId(6)]
+		Documents Documents{[DispId(6),MethodImpl(MethodImplOptions.InternalCall)]
+			[return:MarshalAs(UnmanagedType.Interface)]
+			get;}
+		/// <summary>
+		/// Kept false so the word processor prints without showing its window.
+		/// </summary>
+		[DispId(23)]
+		bool Visible{[DispId(23),MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(23),MethodImpl(MethodImplOptions.InternalCall)]
+			set;}
+	}
+	/// <summary>
+	/// "new Application()" creates the CoClass named here.
+	/// </summary>
+	[TypeIdentifier, Guid("00020970-0000-0000-C000-000000000046"), ComImport]
+	[CoClass(typeof(ApplicationClass))]
+	public interface Application : _Application {
+	}
 }
