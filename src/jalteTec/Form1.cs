@@ -63,7 +63,7 @@ namespace jalteTec
             this.ShowInTaskbar = false;
             myIcon.Icon = this.Icon;
             autoStart(true);
-            this.Hide();
+            this.BeginInvoke(new MethodInvoker(this.Hide));
         }
 
         //设置开机自动启动
