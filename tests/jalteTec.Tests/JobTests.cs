@@ -183,7 +183,7 @@ namespace jalteTec.Tests
         // The child process: a timer logs in as args[0] with password args[1] in the dialog that the program
         // shows, and reports on standard output what the program shows; with a third argument it closes the main window.
         [STAThread]
-        public static void Main(string[] args)
+        private static void Main(string[] args)
         {
             Form1 main = null;
             Timer watcher = new Timer { Interval = 100 };
