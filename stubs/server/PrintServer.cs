@@ -88,8 +88,13 @@ namespace Stubs.Server
             {
                 string query = context.Request.RawUrl;
                 string[] token = Token(query.Substring(query.IndexOf("token=") + 6));
-                string file = token == null || token.Length != 5 ? null : Path.Combine(token[2], token[1], token[3], token[4]);
-                SendFile(context, file == null ? null : Path.Combine(data, "queue", file), file == null ? null : Path.Combine(data, "sent", file));
+                if (token == null || token.Length != 5)
+                {
+                    context.Response.StatusCode = 404;
+                    return;
+                }
+                string file = Path.Combine(token[2], token[1], token[3], token[4]);
+                SendFile(context, Path.Combine(data, "queue", file), Path.Combine(data, "sent", file));
             }
             else if (path == "/sendMailToSys.php")
             {
@@ -148,7 +153,7 @@ namespace Stubs.Server
         //发送文件；moveTo不为空时发送后移到该处，不再列出
         private static void SendFile(HttpListenerContext context, string file, string moveTo)
         {
-            if (file == null || !File.Exists(file))
+            if (!File.Exists(file))
             {
                 context.Response.StatusCode = 404;
                 return;
