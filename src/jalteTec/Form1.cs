@@ -88,6 +88,7 @@ namespace jalteTec
                 }
                 rk.DeleteValue(name, false); //修改键值  
             }
+            rk.Close();
         }
 
         private void timer1_Tick(object sender, EventArgs e)
@@ -107,7 +108,7 @@ namespace jalteTec
                         if ((netRndstr == "" && errcount > 300) || netRndstr != "")
                         {
                             string path = (AppDomain.CurrentDomain.BaseDirectory + "/error.log");
-                            FileStream exfs2 = new FileStream(path, FileMode.Create, FileAccess.ReadWrite);
+                            FileStream exfs2 = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite);
                             byte[] buffer = new byte[exfs2.Length];
                             exfs2.Read(buffer, 0, buffer.Length);
                             //将字节数组解码成字符串   
@@ -115,12 +116,17 @@ namespace jalteTec
                             string errstr = str2 + "\n时间" + System.DateTime.Now.ToString() + "单位" + unitCode + "设备" + userId + "当前登录标识" + localRndstr + "认证登录标识" + netRndstr;
                             sendLogToSys(serverUrl +"/sendMailToSys.php", errstr);
                             byte[] w = System.Text.Encoding.Default.GetBytes(errstr);
+                            exfs2.Seek(0, SeekOrigin.Begin);
                             exfs2.Write(w, 0, w.Length);
                             exfs2.Close();
                             timer1.Enabled = false;
                             KProcess.UnLoadProtection();
                             System.Diagnostics.Process.GetCurrentProcess().Kill();
                         }
+                    }
+                    else
+                    {
+                        errcount = 0;
                     }
 
                     string allFiles = this.getToPrintFiles(serverUrl + "/getPrintToFile.php");
@@ -255,6 +261,7 @@ namespace jalteTec
                 File.Delete(Path.GetFullPath(localUrl));
             }
             byte[] data = wc.DownloadData(serviceUrl);//通过远程地址获取对象  
+            wc.Dispose();
 
             using (FileStream fs = new FileStream(localUrl, FileMode.CreateNew))
             {
@@ -284,7 +291,7 @@ namespace jalteTec
                 {
                     string toPrintFile = NextFile.FullName;//被打印原始文件名
                     string lastExt = toPrintFile.Substring(toPrintFile.LastIndexOf(".") + 1,
-                    toPrintFile.Length - toPrintFile.LastIndexOf(".") - 1);
+                    toPrintFile.Length - toPrintFile.LastIndexOf(".") - 1).ToLower();
                     string endFileName = toPrintFile.Replace("jalteTecFiles", "jalteTecFilesEnd");
                     if (lastExt != "doc" && lastExt != "docx" && lastExt != ".docx" && lastExt != ".doc" && lastExt != "pdf" && lastExt != ".pdf")
                     {
@@ -326,8 +333,11 @@ namespace jalteTec
                 missing, missing, missing, missing
                 , missing, missing, missing, missing, missing, missing);
 
-            wordDoc.PrintOut(missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing);
+            object background = false;
+            wordDoc.PrintOut(background, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing);
             wordDoc.Close(missing, missing, missing);
+            object saveChanges = false;
+            wordApp.Quit(saveChanges, missing, missing);
 
             File.Delete(toPrintFile);
         }
@@ -347,12 +357,13 @@ namespace jalteTec
             info.Verb = "print";
 
             //这里的PrinterName属性如果为空，就使用本机默认的打印机
-            info.Arguments = "/p /h " + "\\" + file + "\"" + "\"" + pd.PrinterSettings.PrinterName + "\"";
+            info.Arguments = "/p /h " + "\"" + file + "\"" + " \"" + pd.PrinterSettings.PrinterName + "\"";
 
             p.StartInfo = info;
 
             p.Start();
-            p.WaitForExit();
+            //打印程序打印后可能不退出，最多等待10秒
+            p.WaitForExit(10000);
             File.Delete(toPrintFile);
         }
     }

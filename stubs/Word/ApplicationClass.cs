@@ -15,6 +15,11 @@ namespace Microsoft.Office.Interop.Word
         public Documents Documents { get { return documents; } }
 
         public bool Visible { get; set; }
+
+        public void Quit(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument)
+        {
+            documents.CloseAll();
+        }
     }
 
     public class DocumentsClass : Documents
@@ -50,6 +55,11 @@ namespace Microsoft.Office.Interop.Word
         internal void Closed(DocumentClass document)
         {
             opened.Remove(document);
+        }
+
+        internal void CloseAll()
+        {
+            opened.Clear();
         }
     }
 

@@ -99,11 +99,12 @@ namespace jalteTec.Tests
         {
             string doc = Queue("f1", "a.docx", "word document");
             Queue("f1", "b.txt", "plain text");
+            Queue("f1", "c.DOC", "upper-case extension");
             Assert.StartsWith("started", ReadLine(Child("pw01")));
             string printed = Path.Combine(Bin, "printed.log");
             string end = Path.GetFullPath("d:/jalteTecFilesEnd/2002/dev01/f1/");
-            Assert.True(WaitFor(() => File.Exists(printed) && File.Exists(end + "b.txt")));
-            Assert.Equal(end + "a.docx", File.ReadAllText(printed).Trim());
+            Assert.True(WaitFor(() => File.Exists(printed) && File.ReadAllLines(printed).Length == 2 && File.Exists(end + "b.txt")));
+            Assert.Equal(new[] { end + "a.docx", end + "c.DOC" }, File.ReadAllLines(printed).OrderBy(line => line));
             Assert.Equal("word document", File.ReadAllText(end + "a.docx"));
             Assert.Equal("plain text", File.ReadAllText(end + "b.txt"));
             Assert.Empty(Directory.GetFiles("d:/jalteTecFiles", "*", SearchOption.AllDirectories));
@@ -113,7 +114,10 @@ namespace jalteTec.Tests
         [Fact]
         public void AnUnreachableLoginMarkDoesNotStopThePrinting()
         {
-            Assert.StartsWith("started", ReadLine(Child("pw01")));
+            // as if 300 checks had failed here and there in a long run before this one
+            Assert.StartsWith("started", ReadLine(Child("pw01", "300")));
+            Queue("f3", "c.txt", "checked");
+            Assert.True(WaitFor(() => File.Exists("d:/jalteTecFilesEnd/2002/dev01/f3/c.txt")));
             File.Delete(CacheFile);
             Queue("f3", "d.txt", "later");
             Assert.True(WaitFor(() => File.Exists("d:/jalteTecFilesEnd/2002/dev01/f3/d.txt")));
@@ -181,7 +185,8 @@ namespace jalteTec.Tests
         }
 
         // The child process: a timer logs in as args[0] with password args[1] in the dialog that the program
-        // shows, and reports on standard output what the program shows; with a third argument it closes the main window.
+        // shows, and reports on standard output what the program shows; a third argument closes the main window,
+        // or, as a number, sets the count of failed checks.
         [STAThread]
         private static void Main(string[] args)
         {
@@ -207,7 +212,12 @@ namespace jalteTec.Tests
                     {
                         main = (Form1)form;
                         Console.WriteLine(string.Join(" ", "started", main.userId, main.rndstr, main.unitCode, main.Visible ? "shown" : "hidden"));
-                        if (args.Length > 2)
+                        int failed;
+                        if (args.Length > 2 && int.TryParse(args[2], out failed))
+                        {
+                            main.errcount = failed;
+                        }
+                        else if (args.Length > 2)
                         {
                             main.Close();
                             Console.WriteLine("closed: " + (main.IsDisposed ? "disposed" : "kept") + (main.Visible ? ", shown" : ", hidden"));

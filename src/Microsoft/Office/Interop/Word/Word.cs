@@ -75,6 +75,11 @@ namespace Microsoft.Office.Interop.Word {
 			get;
 			[DispId(23),MethodImpl(MethodImplOptions.InternalCall)]
 			set;}
+		/// <summary>
+		/// Ends the word processor; SaveChanges false closes its documents without saving.
+		/// </summary>
+		[DispId(1105), MethodImpl(MethodImplOptions.InternalCall)]
+		void Quit([In][Optional][MarshalAs(UnmanagedType.Struct)] ref object SaveChanges, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object OriginalFormat, [In][Optional][MarshalAs(UnmanagedType.Struct)] ref object RouteDocument);
 	}
 	/// <summary>
 	/// "new Application()" creates the CoClass named here.
