@@ -41,11 +41,6 @@ namespace jalteTec.com.dothing {
         }
         
         /// <remarks/>
-        public void loginCheckAsync(string loginStr, string unitCode, string rndstr) {
-            this.loginCheckAsync(loginStr, unitCode, rndstr, null);
-        }
-        
-        /// <remarks/>
         public void loginCheckAsync(string loginStr, string unitCode, string rndstr, object userState) {
             if ((this.loginCheckOperationCompleted == null)) {
                 this.loginCheckOperationCompleted = new System.Threading.SendOrPostCallback(this.OnloginCheckOperationCompleted);
