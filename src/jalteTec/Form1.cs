@@ -1,6 +1,4 @@
 using System;
-using System.Data;
-using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using System.Configuration;
@@ -10,13 +8,10 @@ using System.IO;
 
 using KProtectProcess;
 
-using System.Data.Common;
 using System.Diagnostics;
 using Microsoft.Win32;
 using Microsoft.Office.Interop.Word;
 using System.Drawing.Printing;
-using System.Management;
-using Newtonsoft.Json;
 
 namespace jalteTec
 {
