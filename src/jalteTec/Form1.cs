@@ -47,8 +47,7 @@ namespace jalteTec
         /// </summary>  
         private void LoadData()
         {
-            String unitCode = ConfigurationManager.AppSettings["unitCode"];
-            this.unitCode = unitCode;
+            unitCode = ConfigurationManager.AppSettings["unitCode"];
         }
 
         private void Form1_Load(object sender, EventArgs e)
@@ -92,31 +91,30 @@ namespace jalteTec
             {
                 if (unitCode != "")
                 {
-                    string localRndstr = rndstr;
                     string netUrl = serverUrl+ "/cache/Get_Print_Login/"+ unitCode + "/"+ userId + ".html";
                     WebHandle f = new WebHandle();
                     string netRndstr = f.GetHtmlStr(netUrl, "UTF-8");
 
-                    if (netRndstr != localRndstr)
+                    if (netRndstr != rndstr)
                     {
                         errcount++;
                         if ((netRndstr == "" && errcount > 300) || netRndstr != "")
                         {
-                            string path = (AppDomain.CurrentDomain.BaseDirectory + "/error.log");
+                            string path = AppDomain.CurrentDomain.BaseDirectory + "/error.log";
                             FileStream exfs2 = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite);
                             byte[] buffer = new byte[exfs2.Length];
                             exfs2.Read(buffer, 0, buffer.Length);
                             //将字节数组解码成字符串   
                             string str2 = Encoding.Default.GetString(buffer);
-                            string errstr = str2 + "\n时间" + System.DateTime.Now.ToString() + "单位" + unitCode + "设备" + userId + "当前登录标识" + localRndstr + "认证登录标识" + netRndstr;
+                            string errstr = str2 + "\n时间" + DateTime.Now.ToString() + "单位" + unitCode + "设备" + userId + "当前登录标识" + rndstr + "认证登录标识" + netRndstr;
                             sendLogToSys(serverUrl +"/sendMailToSys.php", errstr);
-                            byte[] w = System.Text.Encoding.Default.GetBytes(errstr);
+                            byte[] w = Encoding.Default.GetBytes(errstr);
                             exfs2.Seek(0, SeekOrigin.Begin);
                             exfs2.Write(w, 0, w.Length);
                             exfs2.Close();
                             timer1.Enabled = false;
                             KProcess.UnLoadProtection();
-                            System.Diagnostics.Process.GetCurrentProcess().Kill();
+                            Process.GetCurrentProcess().Kill();
                         }
                     }
                     else
@@ -144,7 +142,7 @@ namespace jalteTec
                             Int64 stamp = Convert.ToInt64(ts.TotalSeconds);
                             stamp += 19761007;
                             string keystr = Convert.ToString(stamp)+"###"+ userId + "###"+unitCode + "###" + fileNames[0] + "###"+ fileNames[1];
-                            byte[] keyvals = System.Text.Encoding.UTF8.GetBytes(keystr);
+                            byte[] keyvals = Encoding.UTF8.GetBytes(keystr);
                             string key = Convert.ToBase64String(keyvals);
 
                             GetConvertType(curdownUrl + "?token="+ key, curLocalPath);
@@ -161,7 +159,7 @@ namespace jalteTec
                 MessageBox.Show(ex.Message);
                 timer1.Enabled = false;
                 KProcess.UnLoadProtection();
-                System.Diagnostics.Process.GetCurrentProcess().Kill();
+                Process.GetCurrentProcess().Kill();
             }
         }
         public string getToPrintFiles(string url)
@@ -171,7 +169,7 @@ namespace jalteTec
             Int64 stamp = Convert.ToInt64(ts.TotalSeconds);
             stamp += 19761007;
             string keystr = Convert.ToString(stamp) + "###" + userId + "###" + unitCode;
-            byte[] keyvals = System.Text.Encoding.UTF8.GetBytes(keystr);
+            byte[] keyvals = Encoding.UTF8.GetBytes(keystr);
             string key = Convert.ToBase64String(keyvals);
 
             sParams.Add("unitCode", unitCode);
@@ -182,8 +180,7 @@ namespace jalteTec
                 using (WebClient client = new WebClient())
                 {
                     Byte[] response = client.UploadValues(url, "POST", sParams);
-                    string getstrs = Encoding.UTF8.GetString(response);
-                    return getstrs;
+                    return Encoding.UTF8.GetString(response);
                 }
             }
             catch (Exception)
@@ -199,7 +196,7 @@ namespace jalteTec
             Int64 stamp = Convert.ToInt64(ts.TotalSeconds);
             stamp += 19761007;
             string keystr = Convert.ToString(stamp) + "###" + userId + "###" + unitCode;
-            byte[] keyvals = System.Text.Encoding.UTF8.GetBytes(keystr);
+            byte[] keyvals = Encoding.UTF8.GetBytes(keystr);
             string key = Convert.ToBase64String(keyvals);
 
             sParams.Add("unitCode", unitCode);
@@ -211,8 +208,7 @@ namespace jalteTec
             {
                 using (WebClient client = new WebClient())
                 {
-                    Byte[] response = client.UploadValues(url, "POST", sParams);
-                    string getstrs = Encoding.UTF8.GetString(response);
+                    client.UploadValues(url, "POST", sParams);
                 }
             }
             catch (Exception)
@@ -261,7 +257,6 @@ namespace jalteTec
             using (FileStream fs = new FileStream(localUrl, FileMode.CreateNew))
             {
                 fs.Write(data, 0, data.Length);
-                fs.Close();
             }
         }
 
@@ -270,7 +265,7 @@ namespace jalteTec
             Directory.CreateDirectory(path);
             DirectoryInfo theFolder = new DirectoryInfo(path);
 
-            string toFolder = path.Replace("jalteTecFiles", "jalteTecFilesEnd"); ;
+            string toFolder = path.Replace("jalteTecFiles", "jalteTecFilesEnd");
             Directory.CreateDirectory(toFolder);
 
             try
@@ -347,12 +342,11 @@ namespace jalteTec
             info.CreateNoWindow = true;
             info.WindowStyle = ProcessWindowStyle.Hidden;
             info.UseShellExecute = true;
-            string file = endFileName;
-            info.FileName = file;
+            info.FileName = endFileName;
             info.Verb = "print";
 
             //这里的PrinterName属性如果为空，就使用本机默认的打印机
-            info.Arguments = "/p /h " + "\"" + file + "\"" + " \"" + pd.PrinterSettings.PrinterName + "\"";
+            info.Arguments = "/p /h " + "\"" + endFileName + "\"" + " \"" + pd.PrinterSettings.PrinterName + "\"";
 
             p.StartInfo = info;
 
