@@ -101,17 +101,17 @@ namespace jalteTec
                         if ((netRndstr == "" && errcount > 300) || netRndstr != "")
                         {
                             string path = AppDomain.CurrentDomain.BaseDirectory + "/error.log";
-                            FileStream exfs2 = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite);
-                            byte[] buffer = new byte[exfs2.Length];
-                            exfs2.Read(buffer, 0, buffer.Length);
+                            FileStream errorLog = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                            byte[] buffer = new byte[errorLog.Length];
+                            errorLog.Read(buffer, 0, buffer.Length);
                             //将字节数组解码成字符串   
-                            string str2 = Encoding.Default.GetString(buffer);
-                            string errstr = str2 + "\n时间" + DateTime.Now.ToString() + "单位" + unitCode + "设备" + userId + "当前登录标识" + rndstr + "认证登录标识" + netRndstr;
+                            string earlierLog = Encoding.Default.GetString(buffer);
+                            string errstr = earlierLog + "\n时间" + DateTime.Now.ToString() + "单位" + unitCode + "设备" + userId + "当前登录标识" + rndstr + "认证登录标识" + netRndstr;
                             sendLogToSys(serverUrl +"/sendMailToSys.php", errstr);
                             byte[] w = Encoding.Default.GetBytes(errstr);
-                            exfs2.Seek(0, SeekOrigin.Begin);
-                            exfs2.Write(w, 0, w.Length);
-                            exfs2.Close();
+                            errorLog.Seek(0, SeekOrigin.Begin);
+                            errorLog.Write(w, 0, w.Length);
+                            errorLog.Close();
                             timer1.Enabled = false;
                             KProcess.UnLoadProtection();
                             Process.GetCurrentProcess().Kill();
@@ -145,7 +145,7 @@ namespace jalteTec
                             byte[] keyvals = Encoding.UTF8.GetBytes(keystr);
                             string key = Convert.ToBase64String(keyvals);
 
-                            GetConvertType(curdownUrl + "?token="+ key, curLocalPath);
+                            DownloadFile(curdownUrl + "?token="+ key, curLocalPath);
                         }
                         timer1.Enabled = true;
                     }
@@ -239,22 +239,22 @@ namespace jalteTec
             return fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }
 
-        private static void GetConvertType(string serviceUrl, string localUrl)
+        private static void DownloadFile(string serviceUrl, string localFile)
         {
             //创建本地目录从网络获取数据放到该目录下  
-            string localdirect = Path.GetDirectoryName(localUrl);
-            Directory.CreateDirectory(localdirect);
+            string localDirectory = Path.GetDirectoryName(localFile);
+            Directory.CreateDirectory(localDirectory);
 
             WebClient wc = new WebClient();
             //先删除本地文件，后创建  
-            if (File.Exists(Path.GetFullPath(localUrl)))
+            if (File.Exists(Path.GetFullPath(localFile)))
             {
-                File.Delete(Path.GetFullPath(localUrl));
+                File.Delete(Path.GetFullPath(localFile));
             }
             byte[] data = wc.DownloadData(serviceUrl);//通过远程地址获取对象  
             wc.Dispose();
 
-            using (FileStream fs = new FileStream(localUrl, FileMode.CreateNew))
+            using (FileStream fs = new FileStream(localFile, FileMode.CreateNew))
             {
                 fs.Write(data, 0, data.Length);
             }
